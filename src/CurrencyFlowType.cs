@@ -1,0 +1,7 @@
+/// <summary>
+/// Direction of a currency change passed to GameProgress.CoinChange.
+/// </summary>
+public enum CurrencyFlowType
+{
+    Spend
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a currency change was for.
+/// </summary>
+public enum CurrencySource
+{
+    Character,
+    Weapon
+}
