@@ -43,7 +43,7 @@ public class BulletController : MonoBehaviour
     void OnEnable()
     {
         // Short-circuit order matters: IsWeaponChanged also caches the weapon that ChangeBullet
-        // reads, and it runs before the mode check.
+        // reads, and it runs before the bullet and mode check.
         if (IsWeaponChanged() || HasBulletChanged())
         {
             ChangeBullet();
@@ -139,12 +139,13 @@ public class BulletController : MonoBehaviour
 
     bool HasBulletChanged()
     {
-        return isOnBelTuftufu != GameManager.instance.isPlayerOnBelTuftufu;
+        return isOnBelTuftufu != GameManager.instance.isPlayerOnBelTuftufu || activeBulletIndex != GameManager.instance.activeBulletIndex;
     }
 
     void ChangeBullet()
     {
         isOnBelTuftufu = GameManager.instance.isPlayerOnBelTuftufu;
+        activeBulletIndex = GameManager.instance.activeBulletIndex;
         // This local shadows the field, hence the explicit this. below.
         var bullet = isOnBelTuftufu ? GameManager.instance.belTufTufuBulletController : GameManager.instance.activeWeapon.bullets[GameManager.instance.activeBulletIndex];
         this.bullet = bullet.bullet;

@@ -10,7 +10,7 @@ public class EndlessLevelButton : MonoBehaviour
     private int worldIndex;
     public GameObject lock_GO;
     public Button button;
-    [SerializeField] private int starsToUnlock;
+    public int starsToUnlock;
     public int TotalStarsEarned { get => totalStarsEarned; set => totalStarsEarned = value; }
 
     private int totalStarsEarned;

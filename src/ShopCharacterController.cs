@@ -8,6 +8,7 @@ public class ShopCharacterController : MonoBehaviour
 {
     ShopCharacterButton[] characterButtons;
     public AvailableItemManager availableItemManager;
+    bool isItemsReady;
 
     void Awake()
     {
@@ -18,7 +19,9 @@ public class ShopCharacterController : MonoBehaviour
 
     void OnEnable()
     {
-        SetAvailableItems();
+        // As in the weapon shop: the first OnEnable comes before Start has given each tile its
+        // character, so badges are refreshed only once the data is in place.
+        if (isItemsReady) SetAvailableItems();
         // Subscribed only while enabled, so badges refresh after purchases made while this tab is
         // open.
         EventManager.OnItemPurchased += SetAvailableItems;
@@ -66,5 +69,6 @@ public class ShopCharacterController : MonoBehaviour
         }
 
         SetAvailableItems();
+        isItemsReady = true;
     }
 }

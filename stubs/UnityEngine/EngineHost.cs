@@ -103,6 +103,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            FillSerialized(c, 0);
             if (loading == null && c is Behaviour b && c.gameObject.activeInHierarchy) Wake(b);
         }
 
@@ -399,6 +400,26 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (engineType || Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map, false));
             if (from is Behaviour b) ((Behaviour)to).enabled_ = b.enabled_;
+        }
+
+        /// <summary>As the engine deserializes a new script or asset: serialized fields left null become
+        /// empty strings, arrays and lists, and new instances of serializable classes.</summary>
+        internal static void FillSerialized(object target, int depth)
+        {
+            if (depth > 6 || target.GetType().Assembly == typeof(EngineHost).Assembly) return;
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(EngineHost).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (!Serialized(f) || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(ft)) continue;
+                    object value = ft == typeof(string) ? ""
+                        : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+                        : ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft)
+                        : null;
+                    if (value == null) continue;
+                    f.SetValue(target, value);
+                    if (!(value is string) && !(value is IEnumerable)) FillSerialized(value, depth + 1);
+                }
         }
 
         static bool Serialized(FieldInfo f) =>

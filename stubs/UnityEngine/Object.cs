@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; } = "";
+        public virtual string name { get; set; } = "";
 
         public static bool operator ==(Object a, Object b)
         {
@@ -31,6 +31,10 @@ namespace UnityEngine
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
             if (go) go.transform.root.gameObject.keptOnLoad = true;
         }
+
+        /// <summary>The components of type T on active objects of the loaded scenes.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => EngineHost.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineHost.Instantiate(original, parent);
@@ -103,6 +107,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
@@ -143,6 +148,7 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject
         {
             T so = Activator.CreateInstance<T>();
+            EngineHost.FillSerialized(so, 0);
             EngineHost.Send(so, "Awake");
             EngineHost.Send(so, "OnEnable");
             return so;

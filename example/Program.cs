@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: builds the game as the engine would, loads the main menu, and acts as a player does -
+/// the shop, the daily reward, a character, the first level, walking onto pickups - printing what
+/// the game shows. It ends by itself after a bounded simulated time.
+/// </summary>
+public static class Program
+{
+    static GameSetup.MenuScene Menu => GameSetup.menu;
+    static GameSetup.LevelScene Level => GameSetup.level;
+
+    public static int Main()
+    {
+        // A new player each run unless UNITY_PERSISTENT_DATA_PATH names a save folder to keep.
+        if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "zombie-shooter-example-" + Environment.ProcessId));
+        Console.WriteLine("Save folder: " + Application.persistentDataPath);
+
+        EventManager.OnShowInsufficientPopUp += currency => Console.WriteLine("  Pop-up: not enough " + currency);
+        EventManager.OnWaveCleared += wave => Console.WriteLine($"  Wave {wave} cleared at {Time.time:F1} s");
+        EventManager.OnGameOver += won => Console.WriteLine("  Game over: " + (won ? "level won" : "level lost"));
+
+        GameSetup.Setup();
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.Run(1);
+        Console.WriteLine("== Main menu");
+        PrintCounters();
+        Console.WriteLine($"Stars {Menu.starText.text}, home badge {On(Menu.homeBadge)}, banner panel {On(Menu.bannerPanel)}");
+
+        Console.WriteLine("== Shop");
+        Menu.shopPanel.SetActive(true);
+        EngineHost.Run(0.5f);
+        PrintShop();
+        Console.WriteLine("Tap: unlock the Shotgun");
+        Menu.weaponTiles[1].TryUpgradeWeapon();
+        Console.WriteLine("Tap: the free upgrade of the Pistol");
+        Menu.freeTile.TryUpgradeWeapon();
+        EngineHost.Run(0.5f);
+        PrintShop();
+
+        Console.WriteLine("== Daily reward");
+        var prize = new WheelOfFortunePrize { prize = 500, currency = CurrencyInGame.Coin };
+        Menu.dailyReward.Prize = prize;
+        Menu.dailyReward.state = DailyRewardState.Active;
+        Menu.dailyReward.SetButtonProperties();
+        Console.WriteLine($"Entry: {Menu.dailyReward.dayText.text}, prize {Menu.dailyReward.prizeAmountText.text} {prize.currency}, pressable {Menu.dailyReward.button.interactable}");
+        Console.WriteLine("Tap: claim (as the reward screen does)");
+        GameProgress.instance.CoinChange(prize.prize, prize.currency, Menu.dailyReward.transform.position, CurrencyFlowType.Spend, CurrencySource.Character);
+        EngineHost.Run(0.1f);
+        Console.WriteLine($"Coins fly in: {Menu.coins.Count(c => c.gameObject.activeSelf)} of {Menu.coins.Length}");
+        EngineHost.Run(3);
+        Console.WriteLine($"Coins landed: {Menu.coins.Count(c => !c.gameObject.activeSelf)} of {Menu.coins.Length}");
+        PrintCounters();
+
+        Console.WriteLine("== Shop again");
+        Console.WriteLine("Tap: unlock the Shotgun");
+        Menu.weaponTiles[1].TryUpgradeWeapon();
+        Console.WriteLine("Tap: buy Sarge");
+        Menu.characterTiles[1].BuyOrSelect();
+        EngineHost.Run(0.5f);
+        PrintCounters();
+        PrintShop();
+        Console.WriteLine("Selected character: " + GameManager.instance.player.JsonProperties.name);
+        Menu.stateMachine.HomeButton_Action();
+        Console.WriteLine($"Home: badge {On(Menu.homeBadge)}, shop open {On(Menu.shopPanel)}");
+
+        Console.WriteLine("== Levels");
+        Menu.levelsPanel.SetActive(true);
+        EngineHost.Step();
+        PrintLevels();
+        Console.WriteLine("Tap: level 1");
+        Menu.levelButtons[0].LoadLevel();
+        PlayLevel();
+
+        Console.WriteLine("== Restart");
+        GameSetup.Setup();
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.Run(1);
+        PrintCounters();
+        Console.WriteLine("Selected character: " + GameManager.instance.player.JsonProperties.name);
+        Menu.shopPanel.SetActive(true);
+        EngineHost.Run(0.5f);
+        PrintShop();
+
+        Console.WriteLine($"Video ads shown: {UnityEngine.Monetization.ShowAdPlacementContent.shownCount}, errors: {EngineHost.Errors.Count}");
+        return EngineHost.Errors.Count == 0 ? 0 : 1;
+    }
+
+    static void PlayLevel()
+    {
+        EngineHost.Step();
+        Console.WriteLine($"== Level: scene {SceneManager.GetActiveScene().name}, world {LevelManager.instance.WorldIndex}, level {LevelManager.instance.LevelIndex}");
+        var map = Level.maps.First(m => m.gameObject.activeSelf);
+        var bounds = Level.cameraBounds;
+        Console.WriteLine($"Map {map.name}, player at {Level.player.transform.position}, camera bounds x {bounds.LeftBoundary}..{bounds.RightBoundary}, y {bounds.BottomBoundary}..{bounds.TopBoundary}");
+        Console.WriteLine($"Weapon {GameManager.instance.activeWeapon.weapon.JsonProperties.name}, health pickups heal up to {GameManager.instance.player.maxHealth}");
+
+        Vector3 start = Level.player.transform.position;
+        bool won = false;
+        System.Action<bool> onGameOver = w => won = w;
+        EventManager.OnGameOver += onGameOver;
+        int kills = 0;
+        System.Action<EnemyController> onDied = e => kills++;
+        EventManager.OnEnemyDied += onDied;
+
+        Console.WriteLine("Walk onto the fire ammo");
+        Level.player.transform.position = Level.ammo.transform.position;
+        EngineHost.Step();
+        Console.WriteLine($"Bullet in use: {GameManager.instance.activeWeapon.bullets[GameManager.instance.activeBulletIndex].name}");
+        Level.player.transform.position = start;
+
+        for (float t = 0; t < 120 && !won; t += 1)
+        {
+            EngineHost.Run(1);
+            // Walk onto the nearest pickup that lies on the map, as a player would.
+            var pickup = UnityEngine.Object.FindObjectsOfType<CollectibleClass>()
+                .OrderBy(p => (p.transform.position - Level.player.transform.position).sqrMagnitude).FirstOrDefault();
+            if (pickup != null)
+            {
+                Console.WriteLine($"{Time.time,5:F1} s  walk onto {pickup.name.Replace("(Clone)", "")}");
+                Level.player.transform.position = pickup.transform.position;
+                EngineHost.Step();
+                Level.player.transform.position = start;
+            }
+            if ((int)t % 5 == 4)
+                Console.WriteLine($"{Time.time,5:F1} s  wave {EnemySpawner.ActiveWaveIndex}, enemies on screen {Alive()}, killed {kills}, score {Level.scoreText.text} {Level.multiplierText.text}, progress {Level.progress.value:P0}");
+        }
+        EngineHost.Run(5);
+        Console.WriteLine($"End: killed {kills}, score {Level.scoreText.text}, progress {Level.progress.value:P0}, stars {Level.starAnims.Count(s => s.gameObject.activeSelf)}, won {won}");
+        EventManager.OnGameOver -= onGameOver;
+        EventManager.OnEnemyDied -= onDied;
+    }
+
+    static int Alive() => Level.spawner.enemyControllers.Keys.Count(g => g.activeInHierarchy);
+
+    static void PrintCounters() => Console.WriteLine($"Coins {Menu.coinText.text}, gems {Menu.gemText.text}");
+
+    static void PrintShop()
+    {
+        if (Menu.freeTile.gameObject.activeSelf)
+            Console.WriteLine($"  {Menu.freeTile.weaponNameTextUpgrade.text,-8} {Menu.freeTile.levelText.text}, price {Menu.freeTile.upgradePriceText.text}");
+        foreach (var tile in Menu.weaponTiles.Where(t => t.gameObject.activeSelf))
+        {
+            string state = tile.lockedPanel.activeSelf ? "locked, unlock " + tile.unlockPriceText.text
+                : tile.maxedOut.activeSelf ? "maxed" : "upgrade " + tile.upgradePriceText.text;
+            Console.WriteLine($"  {tile.weaponNameTextUpgrade.text,-8} {tile.levelText.text}, {state}, badge {On(tile.warning)}");
+        }
+        foreach (var tile in Menu.characterTiles)
+        {
+            string state = tile.lockPanel.activeSelf ? "locked, price " + tile.priceText.text : "owned";
+            Console.WriteLine($"  {tile.unlockedNameText.text,-8} {state}, selected {tile.toggle.isOn}, badge {On(tile.warning)}");
+        }
+    }
+
+    static void PrintLevels()
+    {
+        foreach (var button in Menu.levelButtons)
+            Console.WriteLine($"  {button.name}: {(button.lock_GO.activeSelf ? "locked" : "open, number " + button.levelNoText.text)}");
+        Console.WriteLine($"  Endless: {(Menu.endlessButton.lock_GO.activeSelf ? "locked" : "open")}");
+    }
+
+    static string On(GameObject g) => g.activeInHierarchy ? "on" : "off";
+}
