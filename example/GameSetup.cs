@@ -341,7 +341,7 @@ public static class GameSetup
         l.scoreText = Add<Text>("Score Text", score.transform);
         l.multiplierText = Add<Text>("Multiplier Text", score.transform);
         score.multiplierAnimator = Add<Animator>("Multiplier", score.transform);
-        score.gemPanel = Go("Gem Panel", score.transform);
+        score.gemPanel = Go("Gem Panel", score.transform, false);
         l.gemText = score.gemText = Add<Text>("Gem Text", score.gemPanel.transform);
         score.moneyShowerPrefab = moneyShower;
         score.worldSpaceCanvas = Go("World Space Canvas").transform;
