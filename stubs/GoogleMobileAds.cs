@@ -1,14 +1,12 @@
 // Stand-in for the Google Mobile Ads plug-in (an ad service, not rebuilt): the banner "loads" a
 // blank ad at once and keeps whether it is shown or destroyed.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string appId { get; private set; }
-        public static void Initialize(string appId) => MobileAds.appId = appId;
+        public static void Initialize(string appId) { }
     }
 
     public class AdSize
@@ -20,13 +18,10 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> testDevices = new List<string>();
-
         public class Builder
         {
-            readonly AdRequest request = new AdRequest();
-            public Builder AddTestDevice(string deviceId) { request.testDevices.Add(deviceId); return this; }
-            public AdRequest Build() => request;
+            public Builder AddTestDevice(string deviceId) => this;
+            public AdRequest Build() => new AdRequest();
         }
     }
 
@@ -39,14 +34,13 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public bool isLoaded, isShown, isDestroyed;
+        public bool isShown, isDestroyed;
 
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 
         /// <summary>A blank banner is always at hand, so the load succeeds at once.</summary>
         public void LoadAd(AdRequest request)
         {
-            isLoaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 

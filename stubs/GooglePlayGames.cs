@@ -22,10 +22,7 @@ namespace GooglePlayGames
         public static bool DebugLogEnabled;
         public static PlayGamesPlatform Instance { get; private set; }
         public static bool activated { get; private set; }
-        public PlayGamesClientConfiguration configuration;
-
-        public static void InitializeInstance(PlayGamesClientConfiguration config) =>
-            Instance = new PlayGamesPlatform { configuration = config };
+        public static void InitializeInstance(PlayGamesClientConfiguration config) => Instance = new PlayGamesPlatform();
         public static void Activate() => activated = true;
         public void Authenticate(Action<bool> callback) => callback(false);
     }

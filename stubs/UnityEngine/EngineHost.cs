@@ -50,7 +50,6 @@ namespace UnityEngine
         public static void Step()
         {
             frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
             Time.realtimeSinceStartup += FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -237,8 +236,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.ForEach(c => c.stopped |= c.owner == owner);
-
         static void Advance(Coroutine c)
         {
             while (true)
@@ -264,8 +261,7 @@ namespace UnityEngine
                 object y = c.stack.Peek().Current;
                 if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.waitFor = y;
-                c.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds
-                    : y is WaitForSecondsRealtime r ? Time.realtimeSinceStartup + r.seconds : frameCount;
+                c.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : frameCount;
                 return;
             }
         }
@@ -279,7 +275,6 @@ namespace UnityEngine
                 bool ready = c.waitFor switch
                 {
                     WaitForSeconds _ => Time.time >= c.resumeAt - 1e-5f,
-                    WaitForSecondsRealtime _ => Time.realtimeSinceStartup >= c.resumeAt - 1e-5f,
                     Coroutine other => other.done || other.stopped,
                     WaitForEndOfFrame _ => true,
                     _ => frameCount > c.resumeAt,

@@ -94,7 +94,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => EngineHost.InChildren<T>(this).ToArray();
 
-        public bool CompareTag(string t) => tag == t;
         public static GameObject Find(string name) =>
             EngineHost.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindWithTag(string tag) =>
@@ -138,7 +137,6 @@ namespace UnityEngine
         public void CancelInvoke(string method) => EngineHost.CancelInvoke(this, method);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -170,11 +168,6 @@ namespace UnityEngine
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

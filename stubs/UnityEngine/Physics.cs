@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public override Bounds bounds
         {
             get
@@ -29,9 +29,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
-        /// <summary>One physics step of the force: the velocity changes by force / mass * 0.02 s.</summary>
-        public void AddForce(Vector2 force) => velocity += force / mass * 0.02f;
+        /// <summary>One physics step of the force on a body of mass 1: the velocity changes by force * 0.02 s.</summary>
+        public void AddForce(Vector2 force) => velocity += force * 0.02f;
     }
 
     public static class Physics2D

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Transform parent { get => parent_; set => SetParent(value); }
         public Transform root => parent_ == null ? this : parent_.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -84,7 +83,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition;
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         /// <summary>With the anchors together, the rectangle is as large as sizeDelta.</summary>
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
