@@ -345,10 +345,8 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static T Instantiate<T>(T original, Transform parent) where T : Object
+        internal static GameObject Instantiate(GameObject source, Transform parent)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (T)CopyValue(original, new Dictionary<object, object>(), true);
             var map = new Dictionary<object, object>();
             GameObject copy = CopyHierarchy(source, map);
             copy.name = source.name + "(Clone)";
@@ -356,12 +354,11 @@ namespace UnityEngine
                 if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
             if (parent != null) copy.transform.SetParent(parent, false);
             if (loading == null && copy.activeInHierarchy) Activate(copy);
-            return original is GameObject ? (T)(Object)copy : (T)map[original];
+            return copy;
         }
 
         static GameObject CopyHierarchy(GameObject source, Dictionary<object, object> map)
         {
-            bool wasLoading = loading != null;
             var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
             copy.activeSelf_ = source.activeSelf_;
             map[source] = copy;
@@ -393,7 +390,7 @@ namespace UnityEngine
             bool engineType = from.GetType().Assembly == typeof(EngineHost).Assembly;
             for (Type t = from.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engineType || Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map, false));
+                    if (engineType || Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map));
             if (from is Behaviour b) ((Behaviour)to).enabled_ = b.enabled_;
         }
 
@@ -421,32 +418,32 @@ namespace UnityEngine
             !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
-        static object CopyValue(object value, Dictionary<object, object> map, bool copyObject)
+        static object CopyValue(object value, Dictionary<object, object> map)
         {
             switch (value)
             {
                 case null: return null;
-                case Object o when !copyObject: return map.TryGetValue(o, out object mapped) ? mapped : o;
+                case Object o: return map.TryGetValue(o, out object mapped) ? mapped : o;
                 case string _: return value;
                 case Array a:
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) array.SetValue(CopyValue(a.GetValue(i), map, false), i);
+                    for (int i = 0; i < a.Length; i++) array.SetValue(CopyValue(a.GetValue(i), map), i);
                     return array;
                 case IDictionary d:
                     var dict = (IDictionary)Activator.CreateInstance(value.GetType());
-                    foreach (DictionaryEntry e in d) dict[CopyValue(e.Key, map, false)] = CopyValue(e.Value, map, false);
+                    foreach (DictionaryEntry e in d) dict[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
                     return dict;
                 case IList l:
                     var list = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in l) list.Add(CopyValue(item, map, false));
+                    foreach (object item in l) list.Add(CopyValue(item, map));
                     return list;
             }
             Type type = value.GetType();
-            if (type.IsValueType || !(type.IsSerializable || value is Object)) return value;
+            if (type.IsValueType || !type.IsSerializable) return value;
             object copy = Activator.CreateInstance(type, true);
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(copy, CopyValue(f.GetValue(value), map, false));
+                    f.SetValue(copy, CopyValue(f.GetValue(value), map));
             return copy;
         }
     }

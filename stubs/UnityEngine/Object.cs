@@ -36,16 +36,8 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object =>
             EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
-        public static T Instantiate<T>(T original) where T : Object => EngineHost.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineHost.Instantiate(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = EngineHost.Instantiate(original, null);
-            Transform t = copy is GameObject g ? g.transform : (copy as Component).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
+        /// <summary>A copy of a GameObject with its children and components, under parent.</summary>
+        public static GameObject Instantiate(GameObject original, Transform parent) => EngineHost.Instantiate(original, parent);
     }
 
     public sealed class GameObject : Object
