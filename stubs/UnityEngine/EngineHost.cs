@@ -55,7 +55,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
 
             StepPhysics();
-            var behaviours = SceneObjects().Where(g => g.activeInHierarchy)
+            var behaviours = ActiveObjects()
                 .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (var b in behaviours)
             {
@@ -90,6 +90,9 @@ namespace UnityEngine
         }
 
         // ---- the engine's work ----
+
+        /// <summary>The objects of the loaded scenes that are active in the hierarchy.</summary>
+        internal static List<GameObject> ActiveObjects() => SceneObjects().Where(g => g.activeInHierarchy).ToList();
 
         internal static IEnumerable<GameObject> SceneObjects() =>
             objects.Where(g => !g.destroyed && !g.transform.root.gameObject.isPrefab).ToList();
@@ -288,11 +291,10 @@ namespace UnityEngine
 
         static void StepPhysics()
         {
-            var active = SceneObjects().Where(g => g.activeInHierarchy).ToList();
-            foreach (var body in active.SelectMany(g => g.components.OfType<Rigidbody2D>()))
+            foreach (var body in ActiveObjects().SelectMany(g => g.components.OfType<Rigidbody2D>()))
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 
-            var colliders = active.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var colliders = ActiveColliders().ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -320,7 +322,7 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<Collider2D> ActiveColliders() =>
-            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
+            ActiveObjects().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
 
         // ---- scenes ----
 

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         /// <summary>The components of type T on active objects of the loaded scenes.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            EngineHost.ActiveObjects().SelectMany(g => g.components.OfType<T>()).ToArray();
 
         /// <summary>A copy of a GameObject with its children and components, under parent.</summary>
         public static GameObject Instantiate(GameObject original, Transform parent) => EngineHost.Instantiate(original, parent);
@@ -87,9 +87,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => EngineHost.InChildren<T>(this).ToArray();
 
         public static GameObject Find(string name) =>
-            EngineHost.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            EngineHost.ActiveObjects().FirstOrDefault(g => g.name == name);
         public static GameObject FindWithTag(string tag) =>
-            EngineHost.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+            EngineHost.ActiveObjects().FirstOrDefault(g => g.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 

@@ -72,7 +72,7 @@ namespace UnityEngine
     {
         /// <summary>The first active camera tagged MainCamera.</summary>
         public static Camera main =>
-            EngineHost.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            EngineHost.ActiveObjects().Where(g => g.tag == "MainCamera")
                 .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
     }
 }
