@@ -345,10 +345,12 @@ public static class GameSetup
         l.gemText = score.gemText = Add<Text>("Gem Text", score.gemPanel.transform);
         score.moneyShowerPrefab = moneyShower;
         score.worldSpaceCanvas = Go("World Space Canvas").transform;
+        gameManager.coinManager = score;
 
         var progress = Add<ProgressBar_InGame>("Progress Bar", canvas);
         progress.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 40);
         progress.enemySpawner = l.spawner;
+        gameManager.progressBar = progress;
         l.progress = progress.slider = Add<Slider>("Level Slider", progress.transform);
         Go("Fill Area", progress.slider.transform).GetComponent<RectTransform>().sizeDelta = new Vector2(360, 30);
         l.starAnims = new List<Transform>();

@@ -50,7 +50,7 @@ public static class Program
         Menu.dailyReward.SetButtonProperties();
         Console.WriteLine($"Entry: {Menu.dailyReward.dayText.text}, prize {Menu.dailyReward.prizeAmountText.text} {prize.currency}, pressable {Menu.dailyReward.button.interactable}");
         Console.WriteLine("Tap: claim (as the reward screen does)");
-        GameProgress.instance.CoinChange(prize.prize, prize.currency, Menu.dailyReward.transform.position, CurrencyFlowType.Spend, CurrencySource.Character);
+        GameProgress.instance.CoinChange(prize.prize, prize.currency, Menu.dailyReward.transform.position, CurrencyFlowType.Earn, CurrencySource.Reward);
         EngineHost.Run(0.1f);
         Console.WriteLine($"Coins fly in: {Menu.coins.Count(c => c.gameObject.activeSelf)} of {Menu.coins.Length}");
         EngineHost.Run(3);
@@ -61,7 +61,7 @@ public static class Program
         Console.WriteLine("Tap: unlock the Shotgun");
         Menu.weaponTiles[1].TryUpgradeWeapon();
         Console.WriteLine("Tap: buy Sarge");
-        Menu.characterTiles[1].BuyOrSelect();
+        TapCharacter(1);
         EngineHost.Run(0.5f);
         PrintCounters();
         PrintShop();
@@ -73,6 +73,7 @@ public static class Program
         Menu.levelsPanel.SetActive(true);
         EngineHost.Step();
         PrintLevels();
+        Console.WriteLine($"Coins before the level: {GameProgress.instance.AllData.Coin}");
         Console.WriteLine("Tap: level 1");
         Menu.levelButtons[0].LoadLevel();
         PlayLevel();
@@ -86,6 +87,11 @@ public static class Program
         Menu.shopPanel.SetActive(true);
         EngineHost.Run(0.5f);
         PrintShop();
+        Menu.stateMachine.HomeButton_Action();
+        Menu.levelsPanel.SetActive(true);
+        EngineHost.Step();
+        Console.WriteLine($"Levels: stars {Menu.starText.text}");
+        PrintLevels();
 
         Console.WriteLine($"Video ads shown: {UnityEngine.Monetization.ShowAdPlacementContent.shownCount}, errors: {EngineHost.Errors.Count}");
         return EngineHost.Errors.Count == 0 ? 0 : 1;
@@ -136,6 +142,14 @@ public static class Program
         EventManager.OnEnemyDied -= onDied;
     }
 
+    /// <summary>What the UI's Toggle does on a tap: the tapped tile on, the others off, then its action.</summary>
+    static void TapCharacter(int index)
+    {
+        foreach (var tile in Menu.characterTiles)
+            tile.toggle.isOn = tile == Menu.characterTiles[index];
+        Menu.characterTiles[index].BuyOrSelect();
+    }
+
     static int Alive() => Level.spawner.enemyControllers.Keys.Count(g => g.activeInHierarchy);
 
     static void PrintCounters() => Console.WriteLine($"Coins {Menu.coinText.text}, gems {Menu.gemText.text}");
@@ -160,7 +174,7 @@ public static class Program
     static void PrintLevels()
     {
         foreach (var button in Menu.levelButtons)
-            Console.WriteLine($"  {button.name}: {(button.lock_GO.activeSelf ? "locked" : "open, number " + button.levelNoText.text)}");
+            Console.WriteLine($"  {button.name}: {(button.lock_GO.activeSelf ? "locked" : $"open, number {button.levelNoText.text}, stars {button.starImages.Count(i => i.sprite == LevelManager.instance.litStarSprite)}")}");
         Console.WriteLine($"  Endless: {(Menu.endlessButton.lock_GO.activeSelf ? "locked" : "open")}");
     }
 

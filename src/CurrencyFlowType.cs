@@ -3,5 +3,6 @@
 /// </summary>
 public enum CurrencyFlowType
 {
-    Spend
+    Spend,
+    Earn
 }

@@ -4,5 +4,6 @@
 public enum CurrencySource
 {
     Character,
-    Weapon
+    Weapon,
+    Reward
 }

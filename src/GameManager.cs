@@ -33,6 +33,9 @@ public class GameManager : MonoBehaviour
     public bool isPlayerOnWeapon;
     public bool isTutorial;
 
+    public ProgressBar_InGame progressBar;
+    public CoinManager_InGame coinManager;
+
     void Awake()
     {
         instance = this;
@@ -42,6 +45,16 @@ public class GameManager : MonoBehaviour
             if (item.character.JsonProperties.id == GameProgress.instance.AllData.SelectedCharacter)
                 player = item.character;
         }
+    }
+
+    void OnEnable()
+    {
+        EventManager.OnGameOver += EventManager_OnGameOver;
+    }
+
+    void OnDisable()
+    {
+        EventManager.OnGameOver -= EventManager_OnGameOver;
     }
 
     /// <summary>
@@ -98,6 +111,26 @@ public class GameManager : MonoBehaviour
             yield return null;
         }
         Time.timeScale = 1f;
+    }
+
+    /// <summary>
+    /// A won level keeps the stars lit in play, one a cleared wave, unless more were saved before,
+    /// and pays its score as coins and its gems; CoinChange saves both.
+    /// </summary>
+    void EventManager_OnGameOver(bool isWin)
+    {
+        if (!isWin) return;
+
+        LevelJson level = GameProgress.instance.AllData.worlds.list[LevelManager.instance.WorldIndex].levels[LevelManager.instance.LevelIndex];
+        int stars = 0;
+        foreach (Transform star in progressBar.starAnims)
+        {
+            if (star.gameObject.activeSelf) stars++;
+        }
+        if (stars > level.starsEarned) level.starsEarned = stars;
+
+        GameProgress.instance.CoinChange(coinManager.EarnedScore, CurrencyInGame.Coin, PlayerGO.transform.position, CurrencyFlowType.Earn, CurrencySource.Reward);
+        GameProgress.instance.CoinChange(coinManager.EarnedGems, CurrencyInGame.Gem, PlayerGO.transform.position, CurrencyFlowType.Earn, CurrencySource.Reward);
     }
 
     public void LoadLevel(int worldIndex, int levelIndex)

@@ -163,7 +163,7 @@ public class LevelTests : Play
         Assert.Equal(new[] { m[0] }, died);
     }
 
-    /// Job 13: a kill streak multiplies each kill's reward, and each kill shows its popup.
+    /// Job 13: a kill streak multiplies each kill's reward, each kill shows its popup, the win pays the score.
     [Fact]
     public void ScoreCountsKillStreak()
     {
@@ -172,6 +172,8 @@ public class LevelTests : Play
         Assert.Equal("9", Level.scoreText.text);
         Assert.Equal("x2", Level.multiplierText.text);
         Assert.Equal(new[] { "+3", "+6" }, Object.FindObjectsOfType<MoneyShower>().Select(p => p.moneyText.text).OrderBy(t => t));
+        WinLevel();
+        Assert.Equal(Score, GameProgress.instance.AllData.Coin);
     }
 
     /// Job 13: a boss pays gems instead of score (on a seeded gem draw) only in the endless level.

@@ -12,7 +12,7 @@ public class MenuTests : Play
 
     /// <summary>Gives currency as a reward does, flying in from below the counters.</summary>
     static void Give(int amount, CurrencyInGame currency = CurrencyInGame.Coin) =>
-        GameProgress.instance.CoinChange(amount, currency, new Vector2(0, -3), CurrencyFlowType.Spend, CurrencySource.Character);
+        GameProgress.instance.CoinChange(amount, currency, new Vector2(0, -3), CurrencyFlowType.Earn, CurrencySource.Reward);
 
     static void Open(GameObject panel)
     {
@@ -101,7 +101,7 @@ public class MenuTests : Play
     [Fact]
     public void RewardFliesCoinsIntoCounter()
     {
-        GameProgress.instance.CoinChange(500, CurrencyInGame.Coin, new Vector2(0, -3), CurrencyFlowType.Spend, CurrencySource.Character);
+        GameProgress.instance.CoinChange(500, CurrencyInGame.Coin, new Vector2(0, -3), CurrencyFlowType.Earn, CurrencySource.Reward);
         Assert.Equal("500", Menu.coinText.text);
         EngineHost.Step();
         Assert.All(Menu.coins, c => Assert.True(c.gameObject.activeSelf && c.transform.position.y < -2));
@@ -114,7 +114,7 @@ public class MenuTests : Play
         Assert.Equal("Gem Icon", Menu.coins[0].image.sprite.name);
     }
 
-    /// Job 9: level 1 open, the rest locked; tapping it loads the game scene with LevelManager set.
+    /// Job 9: level 1 open, the rest locked; tapping it loads the game scene; winning it opens level 2.
     [Fact]
     public void LevelSelectLocksAndLoadsTappedLevel()
     {
@@ -129,6 +129,12 @@ public class MenuTests : Play
         Assert.Equal(GameSetup.GameScene, SceneManager.GetActiveScene().name);
         Assert.Equal(0, LevelManager.instance.WorldIndex);
         Assert.Same(GameSetup.database.worlds[0].levels[0], LevelManager.instance.selectedLevel);
+        WinLevel();
+        Restart();
+        Open(Menu.levelsPanel);
+        Assert.Equal("3", Menu.starText.text);
+        Assert.All(Menu.levelButtons[0].starImages, s => Assert.Same(LevelManager.instance.litStarSprite, s.sprite));
+        Assert.False(Menu.levelButtons[1].lock_GO.activeSelf);
     }
 
     /// Job 18: the entry filled as the reward screen would shows day, prize, icon and is pressable.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -29,6 +30,22 @@ public abstract class Play : IDisposable
     {
         GameManager.instance.LoadLevel(0, levelIndex);
         EngineHost.Step();
+    }
+
+    /// <summary>Kills each enemy as it comes until the level is won, its three stars lit in play.</summary>
+    protected static void WinLevel()
+    {
+        bool won = false;
+        Action<bool> record = w => won = w;
+        EventManager.OnGameOver += record;
+        for (int f = 0; f < 3000 && !won; f++)
+        {
+            EnemyController enemy = Level.spawner.enemyControllers.Values.FirstOrDefault(e => e.gameObject.activeInHierarchy);
+            if (enemy) enemy.TakeDamage(1000);
+            else EngineHost.Step();
+        }
+        EventManager.OnGameOver -= record;
+        Assert.True(won);
     }
 
     /// <summary>Quits and starts the game again on the same save.</summary>
