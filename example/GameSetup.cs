@@ -72,8 +72,8 @@ public static class GameSetup
         Set(homingShell.bullet.bulletSpecialEffectProperties, "isProjectile", true);
         Set(homingShell.bullet.bulletSpecialEffectProperties, "searchInterval", 0.2f);
         Set(homingShell.bullet.bulletSpecialEffectProperties, "projectileRotationSpeed", 10f);
-        database.weapons.Add(WeaponAsset(0, "Pistol", 0, 1, false, new[] { pistolRound, fireRound }, 0, 100, 250));
-        database.weapons.Add(WeaponAsset(1, "Shotgun", -1, 3, true, new[] { BulletPrefab("Shell", 10, 2, 5), homingShell }, 200, 400));
+        database.weapons.Add(WeaponAsset(0, "Pistol", 0, 1, 0.3f, false, new[] { pistolRound, fireRound }, 0, 100, 250));
+        database.weapons.Add(WeaponAsset(1, "Shotgun", -1, 3, 0.6f, true, new[] { BulletPrefab("Shell", 10, 2, 5), homingShell }, 200, 400));
         database.weapons[1].weaponUpgradesOnLevel[1].currency = CurrencyInGame.Gem;
         database.weapons[1].weaponUpgradesOnLevel[1].price = 5;
         database.allCharacters.Add(CharacterAsset(0, "Rookie", 1, 0, 100));
@@ -394,7 +394,7 @@ public static class GameSetup
 
     // ---- assets and prefabs ----
 
-    static Weapon_SO WeaponAsset(int id, string name, int level, float damage, bool dual, BulletController[] bullets, params int[] prices)
+    static Weapon_SO WeaponAsset(int id, string name, int level, float damage, float shootInterval, bool dual, BulletController[] bullets, params int[] prices)
     {
         var asset = ScriptableObject.CreateInstance<Weapon_SO>();
         Weapon weapon = asset.weapon;
@@ -409,6 +409,7 @@ public static class GameSetup
         weapon.properties.damage = damage;
         asset.weaponController = EngineHost.MakePrefab(name).AddComponent<WeaponController>();
         asset.weaponController.weapon = weapon;
+        asset.weaponController.shootInterval = shootInterval;
         asset.weaponController.bullets.AddRange(bullets);
         GameObject pickup = EngineHost.MakePrefab(name + " Pickup");
         pickup.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -97,6 +98,10 @@ public static class Program
         return EngineHost.Errors.Count == 0 ? 0 : 1;
     }
 
+    static bool won;
+    static int kills, rounds, hits, explosions, heldFrames;
+    static readonly Dictionary<GameObject, float> flight = new Dictionary<GameObject, float>();
+
     static void PlayLevel()
     {
         EngineHost.Step();
@@ -104,43 +109,89 @@ public static class Program
         var map = Level.maps.First(m => m.gameObject.activeSelf);
         var bounds = Level.cameraBounds;
         Console.WriteLine($"Map {map.name}, player at {Level.player.transform.position}, camera bounds x {bounds.LeftBoundary}..{bounds.RightBoundary}, y {bounds.BottomBoundary}..{bounds.TopBoundary}");
-        Console.WriteLine($"Weapon {GameManager.instance.activeWeapon.weapon.JsonProperties.name}, health pickups heal up to {GameManager.instance.player.maxHealth}");
+        Console.WriteLine($"Weapon {GameManager.instance.activeWeapon.weapon.JsonProperties.name}, a shot each {GameManager.instance.activeWeapon.shootInterval} s, health pickups heal up to {GameManager.instance.player.maxHealth}");
 
-        Vector3 start = Level.player.transform.position;
-        bool won = false;
         System.Action<bool> onGameOver = w => won = w;
-        EventManager.OnGameOver += onGameOver;
-        int kills = 0;
         System.Action<EnemyController> onDied = e => kills++;
+        System.Action<Transform, float, Vector3> onShot = (e, d, f) => hits++;
+        System.Action<float, float, Vector3, float> onExplode = (d, r, p, f) => explosions++;
+        EventManager.OnGameOver += onGameOver;
         EventManager.OnEnemyDied += onDied;
+        EventManager.OnEnemyShot += onShot;
+        EventManager.OnAreaExplode += onExplode;
 
+        Console.WriteLine("Hold the touch on the nearest enemy, letting go now and then");
+        Fight(8);
+        Status();
         Console.WriteLine("Walk onto the fire ammo");
-        Level.player.transform.position = Level.ammo.transform.position;
-        EngineHost.Step();
+        WalkOnto(Level.ammo.transform);
         Console.WriteLine($"Bullet in use: {GameManager.instance.activeWeapon.bullets[GameManager.instance.activeBulletIndex].name}");
-        Level.player.transform.position = start;
+        Fight(4);
+        Status();
 
-        for (float t = 0; t < 120 && !won; t += 1)
+        for (float t = 0; t < 120 && !won; t += 5)
         {
-            EngineHost.Run(1);
             // Walk onto the nearest pickup that lies on the map, as a player would.
             var pickup = UnityEngine.Object.FindObjectsOfType<CollectibleClass>()
                 .OrderBy(p => (p.transform.position - Level.player.transform.position).sqrMagnitude).FirstOrDefault();
             if (pickup != null)
             {
                 Console.WriteLine($"{Time.time,5:F1} s  walk onto {pickup.name.Replace("(Clone)", "")}");
-                Level.player.transform.position = pickup.transform.position;
-                EngineHost.Step();
-                Level.player.transform.position = start;
+                WalkOnto(pickup.transform);
             }
-            if ((int)t % 5 == 4)
-                Console.WriteLine($"{Time.time,5:F1} s  wave {EnemySpawner.ActiveWaveIndex}, enemies on screen {Alive()}, killed {kills}, score {Level.scoreText.text} {Level.multiplierText.text}, progress {Level.progress.value:P0}");
+            Fight(5);
+            Status();
         }
+        EngineHost.Release();
         EngineHost.Run(5);
-        Console.WriteLine($"End: killed {kills}, score {Level.scoreText.text}, progress {Level.progress.value:P0}, stars {Level.starAnims.Count(s => s.gameObject.activeSelf)}, won {won}");
+        Console.WriteLine($"End: rounds fired {rounds}, hits {hits}, explosions {explosions}, killed {kills}, score {Level.scoreText.text}, progress {Level.progress.value:P0}, stars {Level.starAnims.Count(s => s.gameObject.activeSelf)}, won {won}");
         EventManager.OnGameOver -= onGameOver;
         EventManager.OnEnemyDied -= onDied;
+        EventManager.OnEnemyShot -= onShot;
+        EventManager.OnAreaExplode -= onExplode;
     }
+
+    /// <summary>Holds the touch toward the nearest enemy for two seconds, lets go for half a second, and so on.</summary>
+    static void Fight(float seconds)
+    {
+        for (float t = 0; t < seconds - 1e-4f && !won; t += EngineHost.FrameTime)
+        {
+            Vector3 player = Level.player.transform.position;
+            GameObject target = Level.spawner.enemyControllers.Keys.Where(g => g.activeInHierarchy)
+                .OrderBy(g => (g.transform.position - player).sqrMagnitude).FirstOrDefault();
+            if (target != null && heldFrames++ % 75 < 60)
+                EngineHost.Touch(player + (target.transform.position - player).normalized * 2);
+            else
+                EngineHost.Release();
+            EngineHost.Step();
+            CountRounds();
+        }
+    }
+
+    /// <summary>A round is fired when it is in flight and nearer the player than a frame ago (or was in the pool);
+    /// turret rounds, which the player also fires while the turret is on, are not counted.</summary>
+    static void CountRounds()
+    {
+        Bullet turretRound = GameManager.instance.belTufTufuBulletController.bullet;
+        foreach (GameObject bullet in GameManager.instance.bulletList)
+        {
+            float distance = bullet.activeSelf ? (bullet.transform.position - Level.player.transform.position).magnitude : float.MaxValue;
+            if (bullet.activeSelf && (!flight.TryGetValue(bullet, out float before) || distance < before) && bullet.GetComponent<BulletController>().bullet != turretRound)
+                rounds++;
+            flight[bullet] = distance;
+        }
+    }
+
+    static void WalkOnto(Transform pickup)
+    {
+        Vector3 start = Level.player.transform.position;
+        EngineHost.Release();
+        Level.player.transform.position = pickup.position;
+        EngineHost.Step();
+        Level.player.transform.position = start;
+    }
+
+    static void Status() => Console.WriteLine($"{Time.time,5:F1} s  wave {EnemySpawner.ActiveWaveIndex}, enemies on screen {Alive()}, rounds fired {rounds}, hits {hits}, explosions {explosions}, killed {kills}, score {Level.scoreText.text} {Level.multiplierText.text}, progress {Level.progress.value:P0}");
 
     /// <summary>What the UI's Toggle does on a tap: the tapped tile on, the others off, then its action.</summary>
     static void TapCharacter(int index)

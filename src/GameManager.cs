@@ -36,6 +36,8 @@ public class GameManager : MonoBehaviour
     public ProgressBar_InGame progressBar;
     public CoinManager_InGame coinManager;
 
+    Coroutine slowTime;
+
     void Awake()
     {
         instance = this;
@@ -89,14 +91,22 @@ public class GameManager : MonoBehaviour
         EventManager.WeaponChange(weaponController);
     }
 
+    /// <summary>
+    /// Ammo that is not one of the active weapon's bullets keeps the current bullet.
+    /// </summary>
     public void ChangeBullet(BulletController bulletController)
     {
-        activeBulletIndex = activeWeapon.bullets.IndexOf(bulletController);
+        int index = activeWeapon.bullets.IndexOf(bulletController);
+        if (index >= 0) activeBulletIndex = index;
     }
 
+    /// <summary>
+    /// A new slow time restarts the time instead of being cut short by the earlier one.
+    /// </summary>
     public void SlowTime(float duration, float factor)
     {
-        StartCoroutine(SlowTimeFor(duration, factor));
+        if (slowTime != null) StopCoroutine(slowTime);
+        slowTime = StartCoroutine(SlowTimeFor(duration, factor));
     }
 
     /// <summary>

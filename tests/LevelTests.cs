@@ -110,21 +110,32 @@ public class LevelTests : Play
         Assert.Single(Alive(EnemyType.Minion));
     }
 
-    /// Job 12: a pooled bullet flies into an enemy, hurts and pushes it, spills blood and goes back to the pool.
+    /// Job 12: a held touch turns the player and fires the weapon's rounds at its interval, with its
+    /// shot sounds, into the enemy, which is hurt, pushed and killed; letting go ends with the end shot.
     [Fact]
-    public void BulletHitsEnemy()
+    public void HeldTouchFiresIntoEnemy()
     {
         StartLevel();
         EngineHost.Run(1.1f);
         EnemyController enemy = Alive(EnemyType.Minion)[0];
-        GameObject bullet = Fire(enemy.transform.position + new Vector3(0, -2, 0));
-        EngineHost.Run(0.5f);
-        Assert.False(bullet.activeSelf);
-        Assert.True(Push(enemy).y > 0);
+        Vector3 toEnemy = (enemy.transform.position - Level.player.transform.position).normalized;
+        EngineHost.Touch(toEnemy * 2);
+        EngineHost.Step();
+        Assert.Equal(toEnemy, Level.player.transform.rotation * Vector3.up);
+        Assert.Equal(1, GameManager.instance.bulletList.Count(b => b.activeSelf));
+        Assert.True(AudioManager.instance.weaponShootFXSources_GO.GetComponent<AudioSource>().isPlaying);
+        EngineHost.Run(0.2f);
+        Assert.Equal(1, GameManager.instance.bulletList.Count(b => b.activeSelf));
+        EngineHost.Run(0.3f);
+        Assert.True(Push(enemy).x * toEnemy.x + Push(enemy).y * toEnemy.y > 0);
         Assert.Contains(GameManager.instance.bloodHitList, b => b.activeSelf);
-        Assert.Empty(died);
-        enemy.TakeDamage(1);
-        Assert.Equal(new[] { enemy }, died);
+        EngineHost.Run(0.4f);
+        Assert.Contains(enemy, died);
+        EngineHost.Release();
+        EngineHost.Step();
+        Assert.True(AudioManager.instance.lastShotFXSource.isPlaying);
+        EngineHost.Run(1.6f);
+        Assert.DoesNotContain(GameManager.instance.bulletList, b => b.activeSelf);
     }
 
     /// Job 12: the fire round explodes, hurting and pushing only the enemies in its radius.

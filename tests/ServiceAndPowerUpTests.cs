@@ -245,6 +245,23 @@ public class ServiceAndPowerUpTests : Play
         Assert.Equal(3, Specials().Select(p => p.transform.position).Distinct().Count());
     }
 
+    /// The Pistol's ammo picked up with the Shotgun keeps the Shotgun's bullet; a second slow time restarts the time.
+    [Fact]
+    public void ForeignAmmoKeepsBulletAndSecondSlowTimeRestarts()
+    {
+        StartLevel();
+        GameManager.instance.ChangeWeapon(Database.Instance.weapons[1].weaponController);
+        WalkOnto(Level.ammo.transform);
+        Assert.Equal(0, GameManager.instance.activeBulletIndex);
+        Collect(SpecialPowerUpType.SlowTime);
+        EngineHost.Run(1);
+        Collect(SpecialPowerUpType.SlowTime);
+        EngineHost.Run(1.2f);
+        Assert.Equal(0.5f, Time.timeScale);
+        EngineHost.Run(0.9f);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     /// A hit sound is dropped while every hit source is busy; a click waits for another menu sound.
     [Fact]
     public void BusyHitSourcesDropHitsAndMenuSoundsBlockClicks()

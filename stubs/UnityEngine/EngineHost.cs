@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's own work, not its API: the frame loop (Start, Update, Invoke,
 // coroutines, 2D triggers and bodies), life-cycle messages, Instantiate, Destroy and scene loading.
 // Its public members are the host side, used only by the example and the tests: register a scene
-// builder, step or run frames on a simulated clock, make a prefab, and reset everything.
+// builder, step or run frames on a simulated clock, make a prefab, touch the screen, and reset
+// everything.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,8 +71,20 @@ namespace UnityEngine
             RunCoroutines(true);
         }
 
+        /// <summary>Puts a finger on the screen over the world point, or moves it there, until Release.</summary>
+        public static void Touch(Vector3 worldPoint)
+        {
+            Camera camera = Camera.main;
+            Vector3 offset = (worldPoint - camera.transform.position) * (Screen.height / (2 * camera.orthographicSize));
+            Input.mousePosition = new Vector3(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y, 0);
+            Input.touching = true;
+        }
+
+        public static void Release() => Input.touching = false;
+
         public static void Reset()
         {
+            Input.touching = false;
             foreach (var g in objects.ToList()) if (g.transform.parent_ == null) Destroy(g);
             objects.Clear();
             scenes.Clear();

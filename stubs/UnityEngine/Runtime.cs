@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services: Time on the simulated clock, Debug, Application,
-// PlayerPrefs kept in a file, scenes, and the camera.
+// PlayerPrefs kept in a file, scenes, the camera, and the touch screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,8 +68,32 @@ namespace UnityEngine
             Keys.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
     }
 
+    /// <summary>A phone's screen, held upright.</summary>
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
+
+    /// <summary>On phones a touch reaches the mouse API; the host presses, moves and releases it.</summary>
+    public static class Input
+    {
+        internal static bool touching;
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool GetMouseButton(int button) => button == 0 && touching;
+    }
+
     public class Camera : Behaviour
     {
+        public float orthographicSize = 5;
+
+        /// <summary>Orthographic: the screen's centre is the camera's position and its height 2 * orthographicSize units.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float unitsPerPixel = 2 * orthographicSize / Screen.height;
+            return transform.position + new Vector3((position.x - Screen.width / 2f) * unitsPerPixel, (position.y - Screen.height / 2f) * unitsPerPixel, position.z);
+        }
+
         /// <summary>The first active camera tagged MainCamera.</summary>
         public static Camera main =>
             EngineHost.ActiveObjects().Where(g => g.tag == "MainCamera")
