@@ -159,12 +159,16 @@ public static class Program
             Vector3 player = Level.player.transform.position;
             GameObject target = Level.spawner.enemyControllers.Keys.Where(g => g.activeInHierarchy)
                 .OrderBy(g => (g.transform.position - player).sqrMagnitude).FirstOrDefault();
-            if (target != null && heldFrames++ % 75 < 60)
+            bool held = target != null && heldFrames++ % 75 < 60;
+            if (held)
                 EngineHost.Touch(player + (target.transform.position - player).normalized * 2);
             else
                 EngineHost.Release();
             EngineHost.Step();
             CountRounds();
+            if (heldFrames == 1 || heldFrames == 61)
+                Console.WriteLine($"{Time.time,5:F1} s  {(held ? "touch toward " + target.transform.position : "let go")}: player faces {Level.player.transform.rotation * Vector3.up}, "
+                    + $"shot sound {AudioManager.instance.weaponShootFXSources_GO.GetComponent<AudioSource>().isPlaying}, end shot {AudioManager.instance.lastShotFXSource.isPlaying}");
         }
     }
 
