@@ -27,10 +27,6 @@ public class LevelTests : Play
         won = null;
     }
 
-    /// <summary>Enemies on the field, of one type or (null) of any.</summary>
-    static List<EnemyController> Alive(EnemyType? type) => Level.spawner.enemyControllers.Values
-        .Where(e => e.gameObject.activeInHierarchy && (type == null || e.characterPorperties.enemytype == type)).ToList();
-
     /// <summary>Waits for the next enemy of the type and kills it.</summary>
     static EnemyController KillNext(EnemyType? type = EnemyType.Minion)
     {
@@ -49,11 +45,7 @@ public class LevelTests : Play
     static void ClearWave()
     {
         int n = cleared.Count;
-        for (int f = 0; f < 900 && cleared.Count == n; f++)
-        {
-            if (Alive(null).Count > 0) Alive(null)[0].TakeDamage(1000);
-            else EngineHost.Step();
-        }
+        KillUntil(() => cleared.Count > n, 900);
         Assert.Equal(n + 1, cleared.Count);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -32,18 +33,27 @@ public abstract class Play : IDisposable
         EngineHost.Step();
     }
 
+    /// <summary>Enemies on the field, of one type or (null) of any.</summary>
+    protected static List<EnemyController> Alive(EnemyType? type) => Level.spawner.enemyControllers.Values
+        .Where(e => e.gameObject.activeInHierarchy && (type == null || e.characterPorperties.enemytype == type)).ToList();
+
+    /// <summary>Kills each enemy as it comes, for at most the given frames, until done.</summary>
+    protected static void KillUntil(Func<bool> done, int frames)
+    {
+        for (int f = 0; f < frames && !done(); f++)
+        {
+            if (Alive(null).Count > 0) Alive(null)[0].TakeDamage(1000);
+            else EngineHost.Step();
+        }
+    }
+
     /// <summary>Kills each enemy as it comes until the level is won, its three stars lit in play.</summary>
     protected static void WinLevel()
     {
         bool won = false;
         Action<bool> record = w => won = w;
         EventManager.OnGameOver += record;
-        for (int f = 0; f < 3000 && !won; f++)
-        {
-            EnemyController enemy = Level.spawner.enemyControllers.Values.FirstOrDefault(e => e.gameObject.activeInHierarchy);
-            if (enemy) enemy.TakeDamage(1000);
-            else EngineHost.Step();
-        }
+        KillUntil(() => won, 3000);
         EventManager.OnGameOver -= record;
         Assert.True(won);
     }
