@@ -182,6 +182,7 @@ public static class GameSetup
         Transform weaponContent = Path(weaponShop.transform, "Content Mask/Content");
         m.freeTile = WeaponTile<ShopWeaponButton_FREE>("Free Upgrade Tile", weaponContent);
         m.freeTile.gameObject.AddComponent<Canvas>();
+        m.freeTile.gameObject.AddComponent<GraphicRaycaster>();
         m.weaponTiles = new[] { WeaponTile<ShopWeaponButton>("Weapon Tile 1", weaponContent), WeaponTile<ShopWeaponButton>("Weapon Tile 2", weaponContent) };
 
         var characterShop = Add<ShopCharacterController>("Character Shop", m.shopPanel.transform);
@@ -377,6 +378,7 @@ public static class GameSetup
         map.transform.position = new Vector3(x, 0, 0);
         var bounds = Add<BoxCollider2D>("CameraBoundries", map.transform);
         bounds.size = new Vector2(24, 16);
+        bounds.offset = new Vector2(0, 1);
         Transform points = Go("Special PowerUp Positions", map.transform).transform;
         for (int i = 0; i < 6; i++)
             Go("Point " + (i + 1), points).transform.localPosition = new Vector3(i * 2 - 5, 4, 0);

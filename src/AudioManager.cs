@@ -60,6 +60,7 @@ public class AudioManager : MonoBehaviour
     
     private Coroutine FadeOut;
     private Coroutine loopWithFirstShot;
+    private Coroutine loopFadeOut;
 
     private bool isMapTrackStarted;
 
@@ -224,8 +225,16 @@ public class AudioManager : MonoBehaviour
 
     public void PlayLoopShootSFX()
     {
-        // Does nothing while the loop is already playing, so holding fire starts it only once.
-        if (!weaponShootFXSources[0].isPlaying)
+        // A fade-out still running from the last release is cancelled, so the loop goes on.
+        if (loopFadeOut != null)
+        {
+            StopCoroutine(loopFadeOut);
+            loopFadeOut = null;
+            weaponShootFXSources[0].volume = 1;
+        }
+
+        // Does nothing while the first shot or the loop is playing, so holding fire starts it only once.
+        if (!weaponShootFXSources[0].isPlaying && !firstShotFXSource.isPlaying)
         {
             loopWithFirstShot = StartCoroutine(PlayLoopWithFirstShot());
         }
@@ -285,7 +294,7 @@ public class AudioManager : MonoBehaviour
     }
     public void StopLoopShootSFXFadeOut()
     {
-        StartCoroutine(StopLoopShootSFXFadeOutEnum());
+        loopFadeOut = StartCoroutine(StopLoopShootSFXFadeOutEnum());
     }
     /// <summary>
     /// Volume drops by 4 per second; from 1 down to 0.1 takes about 0.23 s before the hard stop.

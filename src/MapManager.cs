@@ -55,10 +55,10 @@ public class MapManager : MonoBehaviour
 
         // Limits come from the collider's centre plus or minus half its size; a box at y 5 with
         // extents 3 gives top 8, bottom 2.
-        mainCameraBoundries.TopBoundary = boundries.transform.position.y + boundries.bounds.extents.y;
-        mainCameraBoundries.BottomBoundary = boundries.transform.position.y - boundries.bounds.extents.y;
-        mainCameraBoundries.LeftBoundary = boundries.transform.position.x - boundries.bounds.extents.x;
-        mainCameraBoundries.RightBoundary = boundries.transform.position.x + boundries.bounds.extents.x;
+        mainCameraBoundries.TopBoundary = boundries.bounds.center.y + boundries.bounds.extents.y;
+        mainCameraBoundries.BottomBoundary = boundries.bounds.center.y - boundries.bounds.extents.y;
+        mainCameraBoundries.LeftBoundary = boundries.bounds.center.x - boundries.bounds.extents.x;
+        mainCameraBoundries.RightBoundary = boundries.bounds.center.x + boundries.bounds.extents.x;
     }
 
     int GetRandomMapForEndless()

@@ -158,12 +158,14 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 			{
 				// Raises this tile onto the UI sorting layer at order 100 so it draws above the
 				// focuser overlay and still takes clicks.
+				canvas.overrideSorting = true;
 				canvas.sortingLayerName = "UI";
 				canvas.sortingOrder = siblingIndex;
 				canvas.enabled = true;
 				// A GraphicRaycaster is needed on a nested sorting canvas for it to take clicks,
 				// so one is added when none exists.
 				if (graphicRaycaster == null) graphicRaycaster = gameObject.AddComponent<GraphicRaycaster>();
+				graphicRaycaster.enabled = true;
 				graphicRaycaster.ignoreReversedGraphics = true;
 			}
 		}		

@@ -29,7 +29,8 @@ public class SpecialPowerUpManager : MonoBehaviour
 
     void Awake()
     {
-        if (GameManager.instance.isTutorial) return;
+        // The tutorial has no power-up pools, so the spawner is switched off there.
+        if (GameManager.instance.isTutorial) { enabled = false; return; }
 
         enemySpawner = GameObject.Find("Enemies").GetComponent<EnemySpawner>();
         foreach (var item in allSpecialPowerUps)

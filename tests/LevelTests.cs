@@ -74,7 +74,7 @@ public class LevelTests : Play
         Assert.Equal(new[] { false, true, false }, Level.maps.Select(m => m.gameObject.activeSelf));
         Assert.Equal(new Vector3(40, 0, 0), Level.player.transform.position);
         var bounds = Camera.main.GetComponent<ProCamera2DNumericBoundaries>();
-        Assert.Equal(new[] { 28f, 52f, -8f, 8f }, new[] { bounds.LeftBoundary, bounds.RightBoundary, bounds.BottomBoundary, bounds.TopBoundary });
+        Assert.Equal(new[] { 28f, 52f, -7f, 9f }, new[] { bounds.LeftBoundary, bounds.RightBoundary, bounds.BottomBoundary, bounds.TopBoundary });
         EngineHost.Run(2);
         Transform map = Level.maps[1].transform;
         Assert.Contains(Alive(EnemyType.Minion)[0].transform.position, Points(map, "Enemy Positions"));

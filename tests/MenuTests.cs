@@ -50,6 +50,7 @@ public class MenuTests : Play
         Give(200);
         Open(Menu.shopPanel);
         Assert.Equal("FREE", Menu.freeTile.upgradePriceText.text);
+        Assert.True(Menu.freeTile.GetComponent<Canvas>().overrideSorting && Menu.freeTile.GetComponent<GraphicRaycaster>().enabled);
         var tile = Menu.weaponTiles[1];
         Assert.Equal("200", tile.unlockPriceText.text);
         tile.TryUpgradeWeapon();

@@ -121,6 +121,13 @@ public class ServiceAndPowerUpTests : Play
         foreach (AudioSource s in shots) s.Stop();
         audio.PlayShootSFX();
         Assert.Equal(new[] { true, false, false, false }, shots.Select(s => s.isPlaying));
+        shots[0].Stop();
+        audio.PlayLoopShootSFX();
+        EngineHost.Step();
+        audio.PlayLoopShootSFX();
+        audio.PlayEndShootSFX();
+        EngineHost.Run(0.3f);
+        Assert.False(shots[0].isPlaying);
         AudioSource[] dies = audio.zombieFXSources_GO.GetComponents<AudioSource>();
         var clips = Database.Instance.worlds[0].zombieDieSFXs;
         audio.PlayZombieDieSFX(clips[0]);
@@ -146,6 +153,9 @@ public class ServiceAndPowerUpTests : Play
         Assert.Single(Object.FindObjectsOfType<CollectibleWeapon>());
         EngineHost.Run(5.1f);
         Assert.Contains(Object.FindObjectsOfType<CollectibleWeapon>(), w => w.transform.position == bunkers[freed]);
+        GameManager.instance.isTutorial = true;
+        Object.Instantiate(Object.FindObjectsOfType<SpecialPowerUpManager>()[0].gameObject, null);
+        EngineHost.Run(2);
     }
 
     /// Job 16: bullet, weapon, shield, razor blade, nuke and slow time pickups each do their power.
@@ -153,8 +163,10 @@ public class ServiceAndPowerUpTests : Play
     public void EachPickupDoesItsPower()
     {
         StartLevel();
-        WalkOnto(Level.ammo.transform);
         GameObject shot = ObjectPooler.instance.GetPooledObject(GameManager.instance.bulletPoolObj.poolObject, GameManager.instance.bulletList);
+        shot.SetActive(true);
+        shot.SetActive(false);
+        WalkOnto(Level.ammo.transform);
         shot.SetActive(true);
         Assert.Same(GameManager.instance.activeWeapon.bullets[1].bullet, shot.GetComponent<BulletController>().bullet);
         CollectibleWeapon weapon = Object.FindObjectsOfType<CollectibleWeapon>().OrderBy(w => w.weaponController == GameManager.instance.activeWeapon).First();
