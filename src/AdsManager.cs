@@ -118,8 +118,7 @@ public class AdsManager : MonoBehaviour
     {
         if (isShowInterstitial(_randomValue))
         { 
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent("video2018") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent("video2018") as ShowAdPlacementContent;
 
             if (ad != null)
             {
@@ -133,8 +132,7 @@ public class AdsManager : MonoBehaviour
     {
         if (isShowInterstitial(_randomValue))
         {
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent("video2018") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent("video2018") as ShowAdPlacementContent;
 
             if (ad != null)
             {

@@ -162,7 +162,7 @@ public class AudioManager : MonoBehaviour
     {
         while (musicAudioSource.volume > 0.01f)
         {
-            musicAudioSource.volume -= Time.deltaTime / 1f;
+            musicAudioSource.volume -= Time.deltaTime;
             yield return null;
         }
         

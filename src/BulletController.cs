@@ -183,7 +183,7 @@ public class BulletController : MonoBehaviour
             if (isActive)
             {
                 var enemy = enemyController.transform;
-                Vector3 directionToTarget = enemy.transform.position - currentPosition;
+                Vector3 directionToTarget = enemy.position - currentPosition;
                 float distanceToTarget = directionToTarget.sqrMagnitude;
 
                 // Squared distance is compared with maxEnemyDistance, so a limit of 20 means

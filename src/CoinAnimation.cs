@@ -70,6 +70,6 @@ public class CoinAnimation : MonoBehaviour
     void AddForce()
     {
         speed = Random.Range(minSpeed, maxSpeed);
-        rigidbody.AddForce((Vector2)forceVector);
+        rigidbody.AddForce(forceVector);
     }
 }

@@ -171,7 +171,7 @@ public class EnemySpawner : MonoBehaviour
         // Minions keep the bullet's force.
         if (this.enemyControllers[enemyTransform.gameObject].characterPorperties.enemytype == EnemyType.Boss || this.enemyControllers[enemyTransform.gameObject].characterPorperties.enemytype == EnemyType.MiniBoss)
         {
-            EventManager.EnemyHealthChange(enemyTransform.transform, bulletDamage);
+            EventManager.EnemyHealthChange(enemyTransform, bulletDamage);
             _forceVector = Vector3.zero;
         }
         this.enemyControllers[enemyTransform.gameObject].TakeDamage(bulletDamage, _forceVector);
@@ -222,7 +222,7 @@ public class EnemySpawner : MonoBehaviour
     {
         // The loop number rises by one every three endless waves. For endlessWaveIndex 0 to 2 it
         // is 1, for 3 to 5 it is 2, and the result never goes below 1.
-        float endlessLevelLoopIndex_decimal = ((float)this.endlessWaveIndex + 1f) / 3f;
+        float endlessLevelLoopIndex_decimal = (this.endlessWaveIndex + 1f) / 3f;
         int endlessLevelLoopIndex = Mathf.CeilToInt(endlessLevelLoopIndex_decimal);
         if (endlessLevelLoopIndex <= 0)
             endlessLevelLoopIndex = 1;

@@ -49,7 +49,7 @@ public class LevelButton : MonoBehaviour
         else
         {
             starImages[0].transform.parent.gameObject.SetActive(false);
-            levelNoText.transform.gameObject.SetActive(false);
+            levelNoText.gameObject.SetActive(false);
         }
     }
 

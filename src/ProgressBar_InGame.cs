@@ -171,7 +171,7 @@ public class ProgressBar_InGame : MonoBehaviour
     void EventManager_OnEnemyDied(EnemyController enemyWhoDied)
     {
         // Gives 0..1 as long as totalEnemyCountInLevel is above zero; it is zero before Init runs.
-        slider.value = (float) enemySpawner.RealTotalDeadEnemies / (float) totalEnemyCountInLevel;
+        slider.value = (float) enemySpawner.RealTotalDeadEnemies / totalEnemyCountInLevel;
     }
 
     void EventManager_OnWaveCleared(int _waveIndex)

@@ -178,7 +178,7 @@ public class ShopWeaponButton : MonoBehaviour
 	/// </summary>
 	public void SetWeaponLevel()
 	{
-		float value = (float)(level + 1) / (float)weaponUpgradesOnLevel.Count;
+		float value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
 		levelSlider.value = value;
 	}
 

@@ -197,7 +197,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 
 	public void SetWeaponLevel()
 	{
-		float value = (float)(level + 1) / (float)weaponUpgradesOnLevel.Count;
+		float value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
 		levelSlider.value = value;
 	}
 

@@ -136,7 +136,7 @@ public class ShopWeaponController : MonoBehaviour
             scrollRect.enabled = false;
             isFreeValue = true;
         }
-        else if (SaveManager.GetFirstShopVisit() != 1)
+        else
         {
             focuser.SetActive(false);
         }

@@ -34,6 +34,6 @@ public class SnapScrollSlider : MonoBehaviour
         Debug.Log("contentWidth=" + contentWidth);
 
         // Scales x by 0.2 and pins y to 1; the incoming vector is only logged.
-        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.anchoredPosition.x * (0.2f), 1f);
+        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.anchoredPosition.x * 0.2f, 1f);
     }
 }
