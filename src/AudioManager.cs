@@ -58,7 +58,7 @@ public class AudioManager : MonoBehaviour
     public AudioClip[] gameMusicClipArray;
     private AudioClip _musicClipToPlay;
     
-    private Coroutine FadeOut;
+    private Coroutine fadeOut;
     private Coroutine loopWithFirstShot;
     private Coroutine loopFadeOut;
 
@@ -121,7 +121,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Every scene starts on its first track, looping, and any pause from a menu is lifted.
     /// </summary>
-    void SceneLoaded(Scene arg0, LoadSceneMode arg1)
+    void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         musicAudioSource.loop = true;
 
@@ -136,8 +136,8 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     void PrepareMusic(int inGameMusicIndex)
     {
-        if (FadeOut != null)
-            StopCoroutine(FadeOut);
+        if (fadeOut != null)
+            StopCoroutine(fadeOut);
 
         SelectMusicToPlay(inGameMusicIndex);
         FadeOutPublic();
@@ -153,7 +153,7 @@ public class AudioManager : MonoBehaviour
         else
             _musicClipToPlay = gameMusicClipArray[inGameMusicIndex];
     }
-    public void FadeOutPublic() { FadeOut = StartCoroutine(FadeOutMusic()); }
+    public void FadeOutPublic() { fadeOut = StartCoroutine(FadeOutMusic()); }
     /// <summary>
     /// Volume falls by 1 per second. From full volume the new track starts after about one second,
     /// at volume 1 again.
@@ -406,17 +406,17 @@ public class AudioManager : MonoBehaviour
     {
         //sorted sound array
         //equip shoot sound to all sources
-        int actIndex = -1;
+        int clipIndex = -1;
         for (int i = 0; i < weaponShootFXSources.Length; i++)
         {
             //assign normal shoot sound
-            if (actIndex < newWeapon.weapon.shootSFX.Length - 1)
-                actIndex++;
+            if (clipIndex < newWeapon.weapon.shootSFX.Length - 1)
+                clipIndex++;
             else
-                actIndex = 0;
+                clipIndex = 0;
 
             weaponShootFXSources[i].outputAudioMixerGroup = newWeapon.weapon.audioMixerGroup;
-            weaponShootFXSources[i].clip = newWeapon.weapon.shootSFX[actIndex];
+            weaponShootFXSources[i].clip = newWeapon.weapon.shootSFX[clipIndex];
         }
 
         //equip actual SFX

@@ -74,11 +74,11 @@ public class CoinAnimationManager : MonoBehaviour
         AudioManager.instance.PlayGetDailyReward();
         
         coinsRect.position = newExplosionPos;
-        foreach (CoinAnimation per in coinAnimations)
+        foreach (CoinAnimation coin in coinAnimations)
         {
-            per.Target = targetTemp;
-            per.gameObject.SetActive(true);
-            per.image.sprite = sprite;
+            coin.Target = targetTemp;
+            coin.gameObject.SetActive(true);
+            coin.image.sprite = sprite;
         }
 
         coinsRect.gameObject.SetActive(true);

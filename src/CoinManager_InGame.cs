@@ -166,24 +166,24 @@ public class CoinManager_InGame : MonoBehaviour
     {
         // When the pool returns nothing, no popup is shown, but the reward has already been
         // counted.
-        MoneyShower unitObj = ObjectPooler.instance.GetPooledMoneyShowerObject(moneyShowerPrefab, moneyShowers, false);
+        MoneyShower moneyShower = ObjectPooler.instance.GetPooledMoneyShowerObject(moneyShowerPrefab, moneyShowers, false);
 
-        if (unitObj)
+        if (moneyShower)
         {
-            unitObj.transform.position = enemyTransform.position;
+            moneyShower.transform.position = enemyTransform.position;
 
-            unitObj.gameObject.SetActive(true);
+            moneyShower.gameObject.SetActive(true);
             // normal altin mi. boss hediyesi mi.
             if (isGem)
             {
-                unitObj.moneyText.text = "+" + gemToGiveOnBossKill;
-                unitObj.ShowGemIcon();
+                moneyShower.moneyText.text = "+" + gemToGiveOnBossKill;
+                moneyShower.ShowGemIcon();
                 AudioManager.instance.PlayMenuSFX(AudioManager.instance.gem);
             }
             else
             {
-                unitObj.moneyText.text = "+" + gold.ToString();
-                unitObj.Grow();
+                moneyShower.moneyText.text = "+" + gold.ToString();
+                moneyShower.Grow();
             }
         }
     }

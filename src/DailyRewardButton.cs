@@ -32,9 +32,9 @@ public class DailyRewardButton : MonoBehaviour
 
     void CloseAllStates()
     {
-        foreach (GameObject per in dailyRewardStatePanelsDict.Values)
+        foreach (GameObject panel in dailyRewardStatePanelsDict.Values)
         {
-            per.SetActive(false);
+            panel.SetActive(false);
         }
     }
 

@@ -314,21 +314,21 @@ public class EnemySpawner : MonoBehaviour
     /// </summary>
     private void CalculateAllEnemyCountOnLevel()
     {
-        int tempIndex = 0;
-        foreach (var item in this.allOriginalWaves)
+        int waveIndex = 0;
+        foreach (var wave in this.allOriginalWaves)
         {
             int enemyCountOnThisWave = 0;
-            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.Minion, item.minions.minionCount, tempIndex);
-            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.MiniBoss, item.miniBosses.enemyBoss.Count, tempIndex);
-            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.Boss, item.bosses.enemyBoss.Count, tempIndex);
+            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.Minion, wave.minions.minionCount, waveIndex);
+            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.MiniBoss, wave.miniBosses.enemyBoss.Count, waveIndex);
+            enemyCountOnThisWave += GetEnemyCountOnWave(EnemyType.Boss, wave.bosses.enemyBoss.Count, waveIndex);
 
-            this.totalEnemyCountOnEachWave[tempIndex] = enemyCountOnThisWave;
+            this.totalEnemyCountOnEachWave[waveIndex] = enemyCountOnThisWave;
             this.totalEnemyCountInLevel += enemyCountOnThisWave;
 
             // Authored boss entries have to be marked unspawned again so they can trigger on the
             // next pass through the waves.
-            this.ResetBossSpawnStates(item);
-            tempIndex++;
+            this.ResetBossSpawnStates(wave);
+            waveIndex++;
         }
     }
 
@@ -352,75 +352,75 @@ public class EnemySpawner : MonoBehaviour
     private void FindAllTypesOfZombies(Wave[] waves)
     {
         //find all types and set them
-        foreach (var item in waves)
+        foreach (var wave in waves)
         {
-            foreach (var item2 in item.minions.allMinions)
+            foreach (var minion in wave.minions.allMinions)
             {
                 if (this.allMinionTypes.Count == 0)
                 {
-                    this.allMinionTypes.Add(item2);
+                    this.allMinionTypes.Add(minion);
                 }
                 else
                 {
                     int counter = 0;
                     for (int i = 0; i < this.allMinionTypes.Count; i++)
                     {
-                        if (this.allMinionTypes[i].gameObject == item2.gameObject)
+                        if (this.allMinionTypes[i].gameObject == minion.gameObject)
                         {
                             counter++;
                         }
                     }
                     if (counter == 0)
                     {
-                        this.allMinionTypes.Add(item2);
+                        this.allMinionTypes.Add(minion);
                     }
                 }
             }
 
-            foreach (var item2 in item.miniBosses.enemyBoss)
+            foreach (var miniBoss in wave.miniBosses.enemyBoss)
             {
-                item2.isSpawned = false;
+                miniBoss.isSpawned = false;
                 if (this.allMinibossTypes.Count == 0)
                 {
-                    this.allMinibossTypes.Add(item2.enemyController);
+                    this.allMinibossTypes.Add(miniBoss.enemyController);
                 }
                 else
                 {
                     int counter = 0;
                     for (int i = 0; i < this.allMinibossTypes.Count; i++)
                     {
-                        if (this.allMinibossTypes[i] == item2.enemyController)
+                        if (this.allMinibossTypes[i] == miniBoss.enemyController)
                         {
                             counter++;
                         }
                     }
                     if (counter == 0)
                     {
-                        this.allMinibossTypes.Add(item2.enemyController);
+                        this.allMinibossTypes.Add(miniBoss.enemyController);
                     }
                 }
             }
 
-            foreach (var item2 in item.bosses.enemyBoss)
+            foreach (var boss in wave.bosses.enemyBoss)
             {
-                item2.isSpawned = false;
+                boss.isSpawned = false;
                 if (this.allBossTypes.Count == 0)
                 {
-                    this.allBossTypes.Add(item2.enemyController);
+                    this.allBossTypes.Add(boss.enemyController);
                 }
                 else
                 {
                     int counter = 0;
                     for (int i = 0; i < this.allBossTypes.Count; i++)
                     {
-                        if (this.allBossTypes[i] == item2.enemyController)
+                        if (this.allBossTypes[i] == boss.enemyController)
                         {
                             counter++;
                         }
                     }
                     if (counter == 0)
                     {
-                        this.allBossTypes.Add(item2.enemyController);
+                        this.allBossTypes.Add(boss.enemyController);
                     }
                 }
             }
@@ -615,18 +615,18 @@ public class EnemySpawner : MonoBehaviour
                 this.totalSpawnedEnemies = 0;
                 this.deadEnemiesOnActiveWave = 0;
 
-                foreach (var item in this.miniBosses)
+                foreach (var pool in this.miniBosses)
                 {
-                    foreach (var item2 in item.Value)
+                    foreach (var pooled in pool.Value)
                     {
-                        item2.Value.isSpawned = false;
+                        pooled.Value.isSpawned = false;
                     }
                 }
-                foreach (var item in this.bosses)
+                foreach (var pool in this.bosses)
                 {
-                    foreach (var item2 in item.Value)
+                    foreach (var pooled in pool.Value)
                     {
-                        item2.Value.isSpawned = false;
+                        pooled.Value.isSpawned = false;
                     }
                 }
 

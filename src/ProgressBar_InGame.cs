@@ -135,9 +135,9 @@ public class ProgressBar_InGame : MonoBehaviour
     {
         totalEnemyCountOnEachWave = _totalEnemyCountOnEachWave;
 
-        foreach (int per in _totalEnemyCountOnEachWave)
+        foreach (int count in _totalEnemyCountOnEachWave)
         {
-            totalEnemyCountInLevel += per;
+            totalEnemyCountInLevel += count;
         }
 
         slider.value = 0;

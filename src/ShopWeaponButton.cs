@@ -39,9 +39,9 @@ public class ShopWeaponButton : MonoBehaviour
 
 	public GameObject warning;
 
-	bool isFreeUpdate;
+	bool isFreeUpgrade;
 
-	public bool IsFreeUpdate { set { isFreeUpdate = value; } }
+	public bool IsFreeUpgrade { set { isFreeUpgrade = value; } }
 
 	public int Level { set { level = value; } }
 
@@ -210,7 +210,7 @@ public class ShopWeaponButton : MonoBehaviour
 		if (SaveManager.GetFirstShopVisit() != 2)
 		{
 			SaveManager.SaveFirstShopVisit(2);
-			isFreeUpdate = false;
+			isFreeUpgrade = false;
 
 		}
 
@@ -249,7 +249,7 @@ public class ShopWeaponButton : MonoBehaviour
 	int ItemPrice()
 	{
 		int itemPrice = 0;
-		if (!isFreeUpdate)
+		if (!isFreeUpgrade)
 		{
 			itemPrice = weaponUpgradesOnLevel[level + 1].price;
 		}

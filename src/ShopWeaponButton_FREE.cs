@@ -38,9 +38,9 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 
 	public GameObject warning;
 
-	bool isFreeUpdate;
+	bool isFreeUpgrade;
 
-	public bool IsFreeUpdate { set { isFreeUpdate = value; } }
+	public bool IsFreeUpgrade { set { isFreeUpgrade = value; } }
 
 	public int Level { set { level = value; } }
 
@@ -148,7 +148,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 	/// </summary>
 	public void OverrideForFreeUpgrade()
 	{
-		if (isFreeUpdate)
+		if (isFreeUpgrade)
 		{
 			upgradePriceText.text = "FREE";
 			priceValue = 0;
@@ -228,7 +228,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 		if (SaveManager.GetFirstShopVisit() != 2)
 		{
 			SaveManager.SaveFirstShopVisit(2);
-			isFreeUpdate = false;
+			isFreeUpgrade = false;
 
 		}
 
@@ -237,7 +237,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 
 		FirebaseManager.LogWeaponPurchased(weapon.JsonProperties.id, weapon.JsonProperties.name, level);
 		SaveUpgradedWeapon();
-		// The level has already moved up and isFreeUpdate is false, so the redraw shows the paid
+		// The level has already moved up and isFreeUpgrade is false, so the redraw shows the paid
 		// price of the next entry.
 		SetButtonProperties();
 		EventManager.ItemPurchased();
@@ -262,7 +262,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 	int ItemPrice()
 	{
 		int itemPrice = 0;
-		if (!isFreeUpdate)
+		if (!isFreeUpgrade)
 		{
 			itemPrice = weaponUpgradesOnLevel[level + 1].price;
 		}

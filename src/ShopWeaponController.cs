@@ -102,7 +102,7 @@ public class ShopWeaponController : MonoBehaviour
             freeUpgradeButton.SetButtonProperties();
             freeUpgradeButton.gameObject.SetActive(true);
 
-            freeUpgradeButton.IsFreeUpdate = true;
+            freeUpgradeButton.IsFreeUpgrade = true;
             freeUpgradeButton.OverrideForFreeUpgrade();
             index = 1;
         }
