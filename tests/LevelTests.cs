@@ -64,9 +64,7 @@ public class LevelTests : Play
     static int Score => int.Parse(Level.scoreText.text, NumberStyles.AllowThousands);
     static List<Vector3> Points(Transform map, string group) => map.Find(group).Cast<Transform>().Select(p => p.position).ToList();
 
-    // ---- one test per job ----
-
-    /// Job 10: the level index picks the map; player, camera bounds and spawn points come from it.
+    /// The level index picks the map; player, camera bounds and spawn points come from it.
     [Fact]
     public void LevelSetsUpItsMap()
     {
@@ -83,7 +81,7 @@ public class LevelTests : Play
         Assert.All(pickups, p => Assert.Contains(p.transform.position, Points(map, "Special PowerUp Positions").Concat(Points(map, "Bunker Positions"))));
     }
 
-    /// Job 11: minions drip in on spawn points, the mini-boss comes at its share, a cleared wave starts the next.
+    /// Minions drip in on spawn points, the mini-boss comes at its share, a cleared wave starts the next.
     [Fact]
     public void WavesSpawnAndAdvance()
     {
@@ -102,7 +100,7 @@ public class LevelTests : Play
         Assert.Single(Alive(EnemyType.Minion));
     }
 
-    /// Job 12: a held touch turns the player and fires the weapon's rounds at its interval, with its
+    /// A held touch turns the player and fires the weapon's rounds at its interval, with its
     /// shot sounds, into the enemy, which is hurt, pushed and killed; letting go ends with the end shot.
     [Fact]
     public void HeldTouchFiresIntoEnemy()
@@ -130,7 +128,7 @@ public class LevelTests : Play
         Assert.DoesNotContain(GameManager.instance.bulletList, b => b.activeSelf);
     }
 
-    /// Job 12: the fire round explodes, hurting and pushing only the enemies in its radius.
+    /// The fire round explodes, hurting and pushing only the enemies in its radius.
     [Fact]
     public void FireRoundExplodes()
     {
@@ -150,7 +148,7 @@ public class LevelTests : Play
         Assert.Equal(new[] { m[0], m[1] }, died);
     }
 
-    /// Job 12: the Shotgun's homing shell turns to the closest enemy in reach.
+    /// The Shotgun's homing shell turns to the closest enemy in reach.
     [Fact]
     public void HomingShellTurnsToClosestEnemy()
     {
@@ -166,7 +164,7 @@ public class LevelTests : Play
         Assert.Equal(new[] { m[0] }, died);
     }
 
-    /// Job 13: a kill streak multiplies each kill's reward, each kill shows its popup, the win pays the score.
+    /// A kill streak multiplies each kill's reward, each kill shows its popup, the win pays the score.
     [Fact]
     public void ScoreCountsKillStreak()
     {
@@ -179,7 +177,7 @@ public class LevelTests : Play
         Assert.Equal(Score, GameProgress.instance.AllData.Coin);
     }
 
-    /// Job 13: a boss pays gems instead of score (on a seeded gem draw) only in the endless level.
+    /// A boss pays gems instead of score (on a seeded gem draw) only in the endless level.
     [Theory]
     [InlineData(0, "0")]
     [InlineData(3, "1")]
@@ -196,7 +194,7 @@ public class LevelTests : Play
         Assert.Equal(level == 3, Score == score);
     }
 
-    /// Job 14: the bar follows deaths, a cleared wave earns its star, the third wins the level.
+    /// The bar follows deaths, a cleared wave earns its star, the third wins the level.
     [Fact]
     public void ProgressBarStarsAndWin()
     {

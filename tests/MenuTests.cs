@@ -41,9 +41,7 @@ public class MenuTests : Play
         return shown;
     }
 
-    // ---- one test per job ----
-
-    /// Job 5: first visit shows the free tile; coins unlock the Shotgun, which then offers its next price.
+    /// First visit shows the free tile; coins unlock the Shotgun, which then offers its next price.
     [Fact]
     public void WeaponShopUnlocksWithCoins()
     {
@@ -61,7 +59,7 @@ public class MenuTests : Play
         Assert.Equal(0, Data.weapons.list[1].level);
     }
 
-    /// Job 6: an affordable character shows a badge, is bought, selected, and another is selected back.
+    /// An affordable character shows a badge, is bought, selected, and another is selected back.
     [Fact]
     public void CharacterShopBuysAndSelects()
     {
@@ -80,7 +78,7 @@ public class MenuTests : Play
         Assert.Equal("Rookie", GameManager.instance.player.JsonProperties.name);
     }
 
-    /// Job 7: home and shop badges come on when something is affordable and go off after buying.
+    /// Home and shop badges come on when something is affordable and go off after buying.
     [Fact]
     public void BadgesFollowWhatIsAffordable()
     {
@@ -98,7 +96,7 @@ public class MenuTests : Play
         Assert.False(Menu.homeBadge.activeSelf);
     }
 
-    /// Job 8: a reward updates the counter and flies the coins from its start to the counter.
+    /// A reward updates the counter and flies the coins from its start to the counter.
     [Fact]
     public void RewardFliesCoinsIntoCounter()
     {
@@ -115,7 +113,7 @@ public class MenuTests : Play
         Assert.Equal("Gem Icon", Menu.coins[0].image.sprite.name);
     }
 
-    /// Job 9: level 1 open, the rest locked; tapping it loads the game scene; winning it opens level 2.
+    /// Level 1 open, the rest locked; tapping it loads the game scene; winning it opens level 2.
     [Fact]
     public void LevelSelectLocksAndLoadsTappedLevel()
     {
@@ -138,7 +136,7 @@ public class MenuTests : Play
         Assert.False(Menu.levelButtons[1].lock_GO.activeSelf);
     }
 
-    /// Job 18: the entry filled as the reward screen would shows day, prize, icon and is pressable.
+    /// The entry filled as the reward screen would shows day, prize, icon and is pressable.
     [Fact]
     public void DailyRewardEntryShowsPrize()
     {
@@ -153,7 +151,7 @@ public class MenuTests : Play
         Assert.True(day.dailyRewardStatePanelsDict[DailyRewardState.Active].activeSelf);
     }
 
-    /// Job 19: back from the wheel hides it and its weapon, shows home and refreshes its badge.
+    /// Back from the wheel hides it and its weapon, shows home and refreshes its badge.
     [Fact]
     public void WheelBackReturnsHome()
     {
@@ -166,7 +164,7 @@ public class MenuTests : Play
         Assert.True(Menu.homeBadge.activeSelf);
     }
 
-    /// Job 20: canvas and main panel heights are recorded after layout.
+    /// Canvas and main panel heights are recorded after layout.
     [Fact]
     public void BannerManagerRecordsScreenHeights()
     {
@@ -174,7 +172,7 @@ public class MenuTests : Play
         Assert.Equal(1770, BannerManager.PlayableScreenHeight);
     }
 
-    /// Job 21: a slider change cuts the content's x to 20% and pins y to 1.
+    /// A slider change cuts the content's x to 20% and pins y to 1.
     [Fact]
     public void SnapScrollCutsContentOffset()
     {

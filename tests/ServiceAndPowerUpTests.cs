@@ -48,7 +48,7 @@ public class ServiceAndPowerUpTests : Play
         return pickup;
     }
 
-    /// Job 1: banner made and shown, each scene's own panel, a video ad at 1 in 1.
+    /// Banner made and shown, each scene's own panel, a video ad at 1 in 1.
     [Fact]
     public void AdsShowBannerFindEachScenePanelAndPlayVideo()
     {
@@ -63,7 +63,7 @@ public class ServiceAndPowerUpTests : Play
         Assert.Equal(1, ShowAdPlacementContent.shownCount);
     }
 
-    /// Job 2: the start activates Play Games and signs in, answered false.
+    /// The start activates Play Games and signs in, answered false.
     [Fact]
     public void SignInAtStartAnswersFalse()
     {
@@ -78,7 +78,7 @@ public class ServiceAndPowerUpTests : Play
         Assert.Contains("success : False", log.ToString());
     }
 
-    /// Job 3: saved volumes reach the mixers; menu track after the fade, level track 0, waves 2 and 3.
+    /// Saved volumes reach the mixers; menu track after the fade, level track 0, waves 2 and 3.
     [Fact]
     public void MusicFollowsScenesAndWavesWithSavedVolumes()
     {
@@ -103,7 +103,7 @@ public class ServiceAndPowerUpTests : Play
         Assert.True(audio.musicAudioSource.clip == audio.gameMusicClipArray[2] && !audio.musicAudioSource.loop);
     }
 
-    /// Job 4: the equipped weapon's clips spread over the shoot pool, reload plays, shots and deaths go round robin.
+    /// The equipped weapon's clips spread over the shoot pool, reload plays, shots and deaths go round robin.
     [Fact]
     public void SoundEffectsLoadWeaponAndPlayRoundRobin()
     {
@@ -135,7 +135,7 @@ public class ServiceAndPowerUpTests : Play
         Assert.True(dies[0].clip == clips[0] && dies[1].clip == clips[1] && dies[1].isPlaying);
     }
 
-    /// Job 15: at most three specials on distinct map points, weapons on the bunkers; a collected weapon's bunker refills.
+    /// At most three specials on distinct map points, weapons on the bunkers; a collected weapon's bunker refills.
     [Fact]
     public void PowerUpsSpawnOnFreePointsAndBunkersRefill()
     {
@@ -158,7 +158,7 @@ public class ServiceAndPowerUpTests : Play
         EngineHost.Run(2);
     }
 
-    /// Job 16: bullet, weapon, shield, razor blade, nuke and slow time pickups each do their power.
+    /// Bullet, weapon, shield, razor blade, nuke and slow time pickups each do their power.
     [Fact]
     public void EachPickupDoesItsPower()
     {
@@ -188,7 +188,7 @@ public class ServiceAndPowerUpTests : Play
         Assert.Equal(1f, Time.timeScale);
     }
 
-    /// Job 17: the turret fires a volley from each of its 8 guns each interval, then goes off and clears the flag.
+    /// The turret fires a volley from each of its 8 guns each interval, then goes off and clears the flag.
     [Fact]
     public void TurretFiresVolleysThenStops()
     {
