@@ -28,8 +28,7 @@ public class CoinAnimation : MonoBehaviour
 
         // The burst direction points away from explosPos and is fixed once, scaled to a length of
         // 200.
-        Vector3 tempVector = transform.position - explosPos.position;
-        forceVector = tempVector.normalized * pushForce;
+        forceVector = (transform.position - explosPos.position).normalized * pushForce;
     }
 
     private void Start()

@@ -178,8 +178,7 @@ public class ShopWeaponButton : MonoBehaviour
 	/// </summary>
 	public void SetWeaponLevel()
 	{
-		float value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
-		levelSlider.value = value;
+		levelSlider.value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
 	}
 
 	public void TryUpgradeWeapon()

@@ -197,8 +197,7 @@ public class ShopWeaponButton_FREE : MonoBehaviour
 
 	public void SetWeaponLevel()
 	{
-		float value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
-		levelSlider.value = value;
+		levelSlider.value = (float)(level + 1) / weaponUpgradesOnLevel.Count;
 	}
 
 	public void TryUpgradeWeapon()
