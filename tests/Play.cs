@@ -21,9 +21,7 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-        GameSetup.Setup();
-        SceneManager.LoadScene("MainMenu");
-        EngineHost.Run(0.5f);
+        Restart();
     }
 
     /// <summary>Taps the first level and runs the game scene's first frame.</summary>
@@ -58,7 +56,7 @@ public abstract class Play : IDisposable
         Assert.True(won);
     }
 
-    /// <summary>Quits and starts the game again on the same save.</summary>
+    /// <summary>Starts the game (again) on the save: a new engine with the main menu loaded.</summary>
     protected static void Restart()
     {
         GameSetup.Setup();
